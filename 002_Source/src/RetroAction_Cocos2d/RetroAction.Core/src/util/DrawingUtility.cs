@@ -27,7 +27,7 @@ namespace RetroAction.util
             }
         }
 
-        public static void drawNumber(CrossImage g, int posx, int posy, string st, bool right)
+        public static void drawNumber(CrossImage g, int posx, int posy, string st, bool right = true)
         {
             int start = (right ? st.Length * 6 : 0);
 

@@ -1,0 +1,27 @@
+namespace RetroAction.Windows.Properties
+{
+    internal class Resources
+    {
+        private static global::System.Resources.ResourceManager resourceMan;
+
+        internal static global::System.Resources.ResourceManager ResourceManager
+        {
+            get
+            {
+                if (object.ReferenceEquals(resourceMan, null))
+                {
+                    resourceMan = new global::System.Resources.ResourceManager("RetroAction.Windows.Properties.Resources", typeof(Resources).Assembly);
+                }
+                return resourceMan;
+            }
+        }
+
+        internal static global::System.Drawing.Bitmap haguruma
+        {
+            get
+            {
+                return ((global::System.Drawing.Bitmap)(ResourceManager.GetObject("haguruma")));
+            }
+        }
+    }
+}
