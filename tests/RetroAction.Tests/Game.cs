@@ -29,6 +29,7 @@ namespace RetroAction.Tests
             for (int k = 0; k < 8; k++) JoyPad.getInstance().KeyboardSet(k, false);
             MainControl.setLocale(null);
             MainControl.setKeySwap(false);
+            if (MainControl.control != null) MainControl.control.Dispose();
         }
 
         /// <summary>The loading screen, then init to the title, as MainForm_Shown.</summary>
@@ -95,6 +96,30 @@ namespace RetroAction.Tests
             Frames(8);
             Hold(Keyboard.KEY.f, false);
             Frames(1);
+        }
+
+        /// <summary>Keeps the monster beside the player and swings until it falls.</summary>
+        public void Defeat(Monster boss)
+        {
+            for (int i = 0; i < 120 && control.list_monster.Contains(boss); i++)
+            {
+                boss.setPosition(Player.posx + 14, Player.posy - 2);
+                Player.isFrontward = true;
+                Hold(Keyboard.KEY.x, i % 2 == 0);
+                Frames(1);
+            }
+            Hold(Keyboard.KEY.x, false);
+            Assert.DoesNotContain(boss, control.list_monster);
+        }
+
+        /// <summary>Whether any pixel of the screen in the rectangle is white (text).</summary>
+        public bool WhiteIn(int x, int y, int w, int h)
+        {
+            System.Drawing.Bitmap bmp = ((GdiImage)control.getImage()).image;
+            for (int j = y; j < y + h; j++)
+                for (int i = x; i < x + w; i++)
+                    if (bmp.GetPixel(i, j).ToArgb() == -1) return true;
+            return false;
         }
 
         public static object Private(object target, string name)
