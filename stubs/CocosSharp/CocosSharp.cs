@@ -363,9 +363,16 @@ namespace CocosSharp
             RunningScene = scene;
         }
 
-        /// <summary>One frame of the engine's loop: the due callbacks, then the scene is visited.</summary>
+        private readonly System.Diagnostics.Stopwatch clock = System.Diagnostics.Stopwatch.StartNew();
+
+        /// <summary>One frame of the engine's loop, dt seconds after the last: the due callbacks, then the scene is visited.</summary>
         public void Step(float dt)
         {
+            while (clock.Elapsed.TotalSeconds < dt)
+            {
+                System.Threading.Thread.Sleep(1);
+            }
+            clock.Restart();
             RunningScene.StepScheduled(dt);
             RunningScene.Visit();
         }
