@@ -18,9 +18,15 @@ namespace RetroAction.Windows
             if (this.Visible)
             {
                 ConfigSave conf = ConfigSaveManager.load();
-                this.numericUpDown_pad.Value = Math.Max(0, Math.Min(15, conf.pad));
+                this.numericUpDown_pad.Value = conf.pad;
                 this.checkBox_keyswap.Checked = conf.keyswap;
-                this.comboBox_scale.SelectedIndex = Math.Max(0, Math.Min(4, conf.scale));
+                this.comboBox_scale.SelectedIndex = conf.scale;
+            }
+            else if (Application.OpenForms.Count > 0 && Application.OpenForms[0] != this)
+            {
+                // Mono leaves no control focused when a modal dialog closes: give the keys back to the window that opened it
+                Form opener = Application.OpenForms[0];
+                opener.BeginInvoke((Action)(() => opener.Focus()));
             }
         }
 
