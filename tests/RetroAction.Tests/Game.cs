@@ -37,6 +37,9 @@ namespace RetroAction.Tests
         {
             if (MainControl.control != null) MainControl.control.Dispose();
             CrossResourceLoader.setPlatform(new WindowsResourceLoader());
+            // NPC keeps the font of the first platform in the process; this one also hosts the phone front end
+            typeof(RetroAction.Core.core.NPC).GetField("font", BindingFlags.NonPublic | BindingFlags.Static)
+                .SetValue(null, CrossResourceLoader.getFont(10, "PixelMplus10-Regular.ttf"));
             control = MainControl.getControl();
             control.draw(fcon);
             control.init();

@@ -68,6 +68,44 @@ namespace RetroAction.Tests
         }
 
         [Fact]
+        public void W3_OneWayFloorsWaterMovingFloorsAndTheMenu()
+        {
+            using (Game game = new Game())
+            {
+                game.NewGame();
+                game.Frames(40);
+                Player p = game.Player;
+                // the gold is drawn right-aligned at x 72 of the menu
+                Assert.True(game.WhiteIn(66, 46, 5, 7));
+                Assert.False(game.WhiteIn(72, 46, 8, 7));
+                // a one-way floor (row 83) is passed from below and stood on from above
+                p.setPosition(31 * 16 + 8, 86 * 16 - 9);
+                p.inertial_count = 0;
+                game.Hold(Keyboard.KEY.z, true);
+                game.Frames(40);
+                game.Hold(Keyboard.KEY.z, false);
+                game.Frames(60);
+                Assert.Equal(83 * 16 - 9, p.posy);
+                Assert.Equal(0, p.jumpcount);
+                // water (the pit at x 25-28) slows the fall
+                p.setPosition(26 * 16 + 8, 85 * 16);
+                game.Frames(5);
+                float y = p.posy;
+                game.Frames(1);
+                Assert.InRange(p.posy - y, 0.5f, 4 / 3);
+                // a moving floor carries the player
+                Float floor = game.control.list_float.First(f => f.initial_posx == 38 * 16 + 8 && f.initial_posy == 83 * 16 + 8);
+                p.setPosition(floor.posx, floor.posy - 8 - 9 - 2);
+                game.Frames(10);
+                Assert.Same(floor, p.lastOnFloat);
+                float x = p.posx, fx = floor.posx;
+                game.Frames(20);
+                Assert.NotEqual(fx, floor.posx);
+                Assert.Equal(floor.posx - fx, p.posx - x, 1);
+            }
+        }
+
+        [Fact]
         public void W4_MonstersHurtAndDropItemsThatAddGold()
         {
             using (Game game = new Game())
