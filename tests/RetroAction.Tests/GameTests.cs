@@ -1,3 +1,4 @@
+using System;
 using System.Linq;
 using net.norletix.cross.platform.windows;
 using RetroAction.Core;
@@ -159,62 +160,44 @@ namespace RetroAction.Tests
                 game.NewGame();
                 game.Frames(40);
                 Player p = game.Player;
+                // opens the door at (x, y), chooses the line at cursor on its select page and reads the answer
+                Action<int, int, int> choose = (x, y, cursor) =>
+                {
+                    game.Frames(10);
+                    game.EnterDoor(x, y);
+                    Assert.Equal("npc", game.Scene);
+                    game.Press(Keyboard.KEY.x);
+                    for (int i = 0; i < cursor; i++) game.Press(Keyboard.KEY.d);
+                    game.Press(Keyboard.KEY.x);
+                    game.Press(Keyboard.KEY.x);
+                    Assert.Equal("dungeon", game.Scene);
+                };
                 // hint talk: three pages, then back to the stage
                 game.EnterDoor(6, 85);
-                Assert.Equal("npc", game.Scene);
                 game.Press(Keyboard.KEY.x);
                 game.Press(Keyboard.KEY.x);
                 Assert.Equal("npc", game.Scene);
                 game.Press(Keyboard.KEY.x);
                 Assert.Equal("dungeon", game.Scene);
                 // shop without gold: "not enough gold", nothing bought
-                game.Frames(10);
-                game.EnterDoor(20, 83);
-                game.Press(Keyboard.KEY.x);
-                game.Press(Keyboard.KEY.d);
-                game.Press(Keyboard.KEY.x);
+                choose(20, 83, 1);
                 Assert.Equal(1, p.equips[0].id);
-                game.Press(Keyboard.KEY.x);
-                Assert.Equal("dungeon", game.Scene);
                 // with gold: the Bronze Sword is bought
                 p.gold = 1000;
-                game.Frames(10);
-                game.EnterDoor(20, 83);
-                game.Press(Keyboard.KEY.x);
-                game.Press(Keyboard.KEY.d);
-                game.Press(Keyboard.KEY.x);
+                choose(20, 83, 1);
                 Assert.Equal(2, p.equips[0].id);
                 Assert.Equal(900, p.gold);
-                game.Press(Keyboard.KEY.x);
-                Assert.Equal("dungeon", game.Scene);
                 // now sold out: choosing it costs nothing
-                game.Frames(10);
-                game.EnterDoor(20, 83);
-                game.Press(Keyboard.KEY.x);
-                game.Press(Keyboard.KEY.d);
-                game.Press(Keyboard.KEY.x);
+                choose(20, 83, 1);
                 Assert.Equal(900, p.gold);
-                game.Press(Keyboard.KEY.x);
-                Assert.Equal("dungeon", game.Scene);
                 // hospital: +10 HP for 10G, full HP for 50G
                 p.hp = 20;
-                game.Frames(10);
-                game.EnterDoor(44, 85);
-                game.Press(Keyboard.KEY.x);
-                game.Press(Keyboard.KEY.d);
-                game.Press(Keyboard.KEY.x);
+                choose(44, 85, 1);
                 Assert.Equal(30, p.hp);
                 Assert.Equal(890, p.gold);
-                game.Press(Keyboard.KEY.x);
-                game.Frames(10);
-                game.EnterDoor(44, 85);
-                game.Press(Keyboard.KEY.x);
-                game.Press(Keyboard.KEY.d);
-                game.Press(Keyboard.KEY.d);
-                game.Press(Keyboard.KEY.x);
+                choose(44, 85, 2);
                 Assert.Equal(p.maxhp, p.hp);
                 Assert.Equal(840, p.gold);
-                game.Press(Keyboard.KEY.x);
                 // checkpoint: the restart point and its talk
                 game.Frames(10);
                 game.EnterDoor(60, 85);
