@@ -1,7 +1,7 @@
 // Stand-in for the CocosSharp engine and renderer, which no registry here serves.
 // It renders and plays nothing. It keeps what the game hands it: node positions and sizes
 // (a sprite's size is read from its PNG header), scheduled callbacks and touch listeners,
-// so that a host can step frames and pass touches on (CCGameView.Step and Touches*).
+// so that a host can step frames and pass touches on (CCGameView.Step, TouchesBegan and TouchesEnded).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -380,11 +380,6 @@ namespace CocosSharp
         public void TouchesBegan(List<CCTouch> touches)
         {
             foreach (CCEventListenerTouchAllAtOnce l in TouchListeners()) l.OnTouchesBegan(touches, new CCEvent());
-        }
-
-        public void TouchesMoved(List<CCTouch> touches)
-        {
-            foreach (CCEventListenerTouchAllAtOnce l in TouchListeners()) l.OnTouchesMoved(touches, new CCEvent());
         }
 
         public void TouchesEnded(List<CCTouch> touches)
