@@ -1,5 +1,6 @@
 using System;
 using System.Reflection;
+using System.Threading;
 using System.Windows.Forms;
 using net.norletix.cross.platform.windows;
 using RetroAction.Core;
@@ -30,6 +31,23 @@ namespace RetroAction.Tests
                 game.control.init();
                 Assert.Equal("title", game.Scene);
                 Assert.True(game.control.canSetting());
+            }
+        }
+
+        [Fact]
+        public void W1_ClosingTheWindowEndsTheProgram()
+        {
+            using (Game game = new Game())
+            {
+                Thread program = new Thread(() => typeof(MainForm).Assembly.GetType("RetroAction.Windows.Program")
+                    .GetMethod("Main", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, null));
+                program.IsBackground = true;
+                program.Start();
+                for (int i = 0; i < 300 && (MainControl.control == null || !MainControl.control.canSetting()); i++) Thread.Sleep(100);
+                Form window = Application.OpenForms[0];
+                window.BeginInvoke(new Action(window.Close));
+                Assert.True(program.Join(30000), "Program.Main still runs after its window closed");
+                Assert.Null(MainControl.control);
             }
         }
 

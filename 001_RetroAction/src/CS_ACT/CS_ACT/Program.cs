@@ -8,7 +8,10 @@ namespace RetroAction.Windows
         [STAThread]
         static void Main()
         {
-            Application.Run(new MainForm());
+            MainForm form = new MainForm();
+            // the game loop pumps messages with DoEvents, which under Mono takes the quit message Application.Run waits for
+            form.FormClosed += (_sender, _e) => Application.ExitThread();
+            Application.Run(form);
         }
     }
 }
