@@ -39,16 +39,30 @@ namespace RetroAction.Tests
         {
             using (Game game = new Game())
             {
-                Thread program = new Thread(() => typeof(MainForm).Assembly.GetType("RetroAction.Windows.Program")
-                    .GetMethod("Main", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, null));
-                program.IsBackground = true;
-                program.Start();
-                for (int i = 0; i < 300 && (MainControl.control == null || !MainControl.control.canSetting()); i++) Thread.Sleep(100);
-                Form window = Application.OpenForms[0];
-                window.BeginInvoke(new Action(window.Close));
-                Assert.True(program.Join(30000), "Program.Main still runs after its window closed");
-                Assert.Null(MainControl.control);
+                // a domain of its own, as the program has a process of its own: Mono's Windows Forms posts a plain loop's quit to the thread that used it first
+                AppDomain domain = AppDomain.CreateDomain("CS ACT", null, AppDomain.CurrentDomain.SetupInformation);
+                try
+                {
+                    Thread program = new Thread(() => domain.ExecuteAssembly(typeof(MainForm).Assembly.Location));
+                    program.IsBackground = true;
+                    program.Start();
+                    domain.DoCallBack(CloseAtTheTitle);
+                    Assert.True(program.Join(30000), "Program.Main still runs after its window closed");
+                    domain.DoCallBack(() => AppDomain.CurrentDomain.SetData("disposed", MainControl.control == null));
+                    Assert.True((bool)domain.GetData("disposed"));
+                }
+                finally
+                {
+                    AppDomain.Unload(domain);
+                }
             }
+        }
+
+        private static void CloseAtTheTitle()
+        {
+            for (int i = 0; i < 300 && (MainControl.control == null || !MainControl.control.canSetting()); i++) Thread.Sleep(100);
+            Form window = Application.OpenForms[0];
+            window.BeginInvoke(new Action(window.Close));
         }
 
         [Fact]

@@ -9,9 +9,11 @@ namespace RetroAction.Windows
         static void Main()
         {
             MainForm form = new MainForm();
-            // the game loop pumps messages with DoEvents, which under Mono takes the quit message Application.Run waits for
-            form.FormClosed += (_sender, _e) => Application.ExitThread();
-            Application.Run(form);
+            // the game loop runs in Shown until the window closes, pumping messages with DoEvents; under Mono that takes
+            // the quit message of Application.Run(form), so run a plain loop and end it once the game loop is over
+            form.Shown += (_sender, _e) => Application.ExitThread();
+            form.Show();
+            Application.Run();
         }
     }
 }
