@@ -1,7 +1,8 @@
 // Stand-in for the CocosSharp engine and renderer, which no registry here serves.
 // It renders and plays nothing. It keeps what the game hands it: node positions and sizes
-// (a sprite's size is read from its PNG header), scheduled callbacks and touch listeners,
-// so that a host can step frames and pass touches on (CCGameView.Step, TouchesBegan and TouchesEnded).
+// (a sprite's size is read from its PNG header), scheduled callbacks, touch listeners and the music
+// it plays, so that a host can step frames and pass touches on
+// (CCGameView.Step, TouchesBegan, TouchesMoved and TouchesEnded).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -382,6 +383,11 @@ namespace CocosSharp
             foreach (CCEventListenerTouchAllAtOnce l in TouchListeners()) l.OnTouchesBegan(touches, new CCEvent());
         }
 
+        public void TouchesMoved(List<CCTouch> touches)
+        {
+            foreach (CCEventListenerTouchAllAtOnce l in TouchListeners()) l.OnTouchesMoved(touches, new CCEvent());
+        }
+
         public void TouchesEnded(List<CCTouch> touches)
         {
             foreach (CCEventListenerTouchAllAtOnce l in TouchListeners()) l.OnTouchesEnded(touches, new CCEvent());
@@ -400,6 +406,10 @@ namespace CocosSharp
 
     public class CCAudioEngine : IDisposable
     {
+        // the background music playing (a file of the program's folder) and whether it is paused
+        private string music;
+        private bool musicPaused;
+
         public void PreloadEffect(string path)
         {
         }
@@ -410,18 +420,23 @@ namespace CocosSharp
 
         public void PlayBackgroundMusic(string path, bool loop)
         {
+            music = File.Exists(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, path.TrimStart('/'))) ? path : null;
+            musicPaused = false;
         }
 
         public void StopBackgroundMusic(bool releaseData)
         {
+            music = null;
         }
 
         public void PauseBackgroundMusic()
         {
+            musicPaused = true;
         }
 
         public void ResumeBackgroundMusic()
         {
+            musicPaused = false;
         }
 
         public int PlayEffect(string path, bool loop)

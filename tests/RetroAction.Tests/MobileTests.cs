@@ -36,6 +36,10 @@ namespace RetroAction.Tests
                 Assert.Equal(320, view.DesignResolution.Width);
                 game.control = MainControl.control;
                 Assert.IsType<CcsImage>(game.control.getImage());
+                // a scaled part of an image, then the whole image again
+                CcsImage hart = new CcsImage("/Resources/Images/etc/hart.png");
+                ((CcsImage)game.control.getImage()).DrawImage(hart, 10, 10, 20, 20, 0, 0, 4, 4);
+                Assert.Equal(new[] { 10f, 10f, 10f }, new[] { hart.sprite.ContentSize.Width, hart.sprite.ContentSize.Height, hart.sprite.TextureRectInPixels.Size.Width });
                 Assert.Null(game.control.pad);
                 // after a second the game initialises and the pad appears
                 Frames(view, 62);
@@ -45,6 +49,12 @@ namespace RetroAction.Tests
                 Touch(view, 160, 95, 2);
                 Assert.Equal("dungeon", game.Scene);
                 Assert.Equal(0, game.control.currentStage);
+                // the stage music plays from the program's sound files, and comes back after a pause
+                object music = Game.Private(typeof(CcsSound), "engineBGM");
+                Assert.StartsWith("/Resources/Sounds/", (string)Game.Private(music, "music"));
+                RetroAction.Core.core.SoundManager.pause();
+                RetroAction.Core.core.SoundManager.resume();
+                Assert.False((bool)Game.Private(music, "musicPaused"));
                 Frames(view, 40);
                 float x = game.Player.posx, y = game.Player.posy;
                 Touch(view, 70, 50, 30);
@@ -62,6 +72,15 @@ namespace RetroAction.Tests
                 Assert.Equal(1, ads);
                 Touch(view, 112, 36, 2);
                 Assert.Equal("dungeon", game.Scene);
+                // a finger dragged from jump onto pause lets both go when it lifts
+                view.TouchesBegan(new List<CCTouch> { new CCTouch(3, 250, 36) });
+                Frames(view, 2);
+                view.TouchesMoved(new List<CCTouch> { new CCTouch(3, 112, 36) });
+                Frames(view, 2);
+                view.TouchesEnded(new List<CCTouch> { new CCTouch(3, 112, 36) });
+                Frames(view, 1);
+                Assert.Equal("pause", game.Scene);
+                Assert.False(game.control.pad.ButtonCross);
             }
         }
     }

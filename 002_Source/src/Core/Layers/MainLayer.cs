@@ -237,30 +237,45 @@ namespace RetroAction.Core.Layers {
                 }
 
                 if (button_sp1.BoundingBox.ContainsPoint(touch.Location)) {
+                    if (keyDic.ContainsKey(touch.Id)) {
+                        pad.JoyInfoEx.dwButtons &= ~keyDic[touch.Id];
+                    }
                     pad.JoyInfoEx.dwButtons |= 0b0000_0000_0000_0000_0000_0000_0100_0000;
                     keyDic[touch.Id] =                         0b0000_0000_0000_0000_0000_0000_0100_0000;
                     continue;
                 }
 
                 if (button_sp2.BoundingBox.ContainsPoint(touch.Location)) {
+                    if (keyDic.ContainsKey(touch.Id)) {
+                        pad.JoyInfoEx.dwButtons &= ~keyDic[touch.Id];
+                    }
                     pad.JoyInfoEx.dwButtons |= 0b0000_0000_0000_0000_0000_0000_0000_1000;
                     keyDic[touch.Id] =                         0b0000_0000_0000_0000_0000_0000_0000_1000;
                     continue;
                 }
 
                 if (button_pause.BoundingBox.ContainsPoint(touch.Location)) {
+                    if (keyDic.ContainsKey(touch.Id)) {
+                        pad.JoyInfoEx.dwButtons &= ~keyDic[touch.Id];
+                    }
                     pad.JoyInfoEx.dwButtons |= 0b0000_0000_0000_0000_0000_0000_0001_0000;
                     keyDic[touch.Id] =                         0b0000_0000_0000_0000_0000_0000_0001_0000;
                     continue;
                 }
 
                 if (button_start.BoundingBox.ContainsPoint(touch.Location)) {
+                    if (keyDic.ContainsKey(touch.Id)) {
+                        pad.JoyInfoEx.dwButtons &= ~keyDic[touch.Id];
+                    }
                     pad.JoyInfoEx.dwButtons |= 0b0000_0000_0000_0000_0100_0000_0000_0000;
                     keyDic[touch.Id] =                         0b0000_0000_0000_0000_0100_0000_0000_0000;
                     continue;
                 }
 
                 if (button_continue.BoundingBox.ContainsPoint(touch.Location)) {
+                    if (keyDic.ContainsKey(touch.Id)) {
+                        pad.JoyInfoEx.dwButtons &= ~keyDic[touch.Id];
+                    }
                     pad.JoyInfoEx.dwButtons |= 0b0000_0000_0000_0000_1000_0000_0000_0000;
                     keyDic[touch.Id] =                         0b0000_0000_0000_0000_1000_0000_0000_0000;
                     continue;

@@ -140,7 +140,7 @@ namespace RetroAction.Core.sprite
         protected override bool damagedCollisionCheck(Sprite sp) {
             if (spCollisionCheck(sp)) {
                 int ix = Math.Max(0, NOCBACK_INERTIAL - equips[2].power);
-                if (sp.damaged_count == 0) {
+                if (damaged_count == 0) {
                     //ダメージを受けた時にしか後退しない
                     inertial_count = posx<sp.posx ? -ix : ix;
                     if (jumpcount > 0) {

@@ -59,7 +59,7 @@ namespace RetroAction.Core.core
 		 {
 			  if (sound != null)
 			  {
-					sound.pause();
+					sound.resume();
 			  }
 		 }
 

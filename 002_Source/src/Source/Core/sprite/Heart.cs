@@ -23,7 +23,7 @@ namespace RetroAction.Core.sprite
             initialVelocity = 6 + rnd.Next(3);
 
             draw_width = img_hart.Width;
-            draw_height = img_hart.Width;
+            draw_height = img_hart.Height;
             hp = 10;
         }
 

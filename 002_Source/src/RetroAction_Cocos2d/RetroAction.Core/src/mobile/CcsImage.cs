@@ -111,6 +111,8 @@ namespace net.norletix.cross.platform.mobile
             drawn.TextureRectInPixels = new CCRect(sx, sy, sw, sh);
             drawn.ContentSize = new CCSize(w, h);
             drawn.Visit();
+            drawn.TextureRectInPixels = new CCRect(0, 0, img.Width, img.Height);
+            drawn.ContentSize = new CCSize(img.Width, img.Height);
         }
 
         private static CCDrawNode[] gdnode;

@@ -32,7 +32,7 @@ namespace net.norletix.cross.platform.mobile
             bgmList = new Dictionary<string, string>();
             seList = new Dictionary<string, string>();
             bgmLengthSec = loopLength;
-            string prefix = "/Resouces/Sounds/";
+            string prefix = "/Resources/Sounds/";
             for (int i = 0; i < bgmPath.Length; i++)
             {
                 bgmList.Add("bgm" + (i + 1), prefix + bgmPath[i]);
@@ -87,9 +87,9 @@ namespace net.norletix.cross.platform.mobile
                 engineBGM.End();
                 engineBGM.Dispose();
                 engineBGM = new CCAudioEngine();
-                foreach (string key in seList.Keys)
+                foreach (string key in bgmList.Keys)
                 {
-                    engineBGM.PreloadEffect(seList[key]);
+                    engineBGM.PreloadBackgroundMusic(bgmList[key]);
                 }
             }
         }
