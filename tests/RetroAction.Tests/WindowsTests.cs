@@ -50,6 +50,7 @@ namespace RetroAction.Tests
                     Assert.True(program.Join(30000), "Program.Main still runs after its window closed");
                     domain.DoCallBack(() => AppDomain.CurrentDomain.SetData("disposed", MainControl.control == null));
                     Assert.True((bool)domain.GetData("disposed"));
+                    Assert.Null(domain.GetData("touched after closing"));
                 }
                 finally
                 {
@@ -62,6 +63,9 @@ namespace RetroAction.Tests
         {
             for (int i = 0; i < 300 && (MainControl.control == null || !MainControl.control.canSetting()); i++) Thread.Sleep(100);
             Form window = Application.OpenForms[0];
+            // the game loop touches no control of the window once it has closed
+            Control gear = (Control)Game.Private(window, "pictureBox_setting");
+            gear.BackColorChanged += (s, e) => { if (window.IsDisposed) AppDomain.CurrentDomain.SetData("touched after closing", true); };
             window.BeginInvoke(new Action(window.Close));
         }
 

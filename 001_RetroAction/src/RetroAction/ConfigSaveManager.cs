@@ -36,11 +36,13 @@ namespace RetroAction.Windows
             try
             {
                 XmlSerializer serializer = new XmlSerializer(typeof(ConfigSave));
-                StreamReader sr = new StreamReader(path, new UTF8Encoding(false));
-                ConfigSave data = (ConfigSave)serializer.Deserialize(sr);
-                sr.Close();
-                Console.WriteLine("[Setting load] load success.");
-                return data;
+                using (StreamReader sr = new StreamReader(path, new UTF8Encoding(false)))
+                {
+                    ConfigSave data = (ConfigSave)serializer.Deserialize(sr);
+                    sr.Close();
+                    Console.WriteLine("[Setting load] load success.");
+                    return data;
+                }
             } catch (Exception e)
             {
                 Console.WriteLine("[Setting load] load failed.\r\n" + e.StackTrace);

@@ -83,6 +83,11 @@ namespace RetroAction.Windows
                 this.pictureBox_screen.Image = image.image;
 
                 frameControler.waitNextFrame();
+                if (this.stop)
+                {
+                    // the window closed while waiting: it is disposed
+                    break;
+                }
 
                 this.fcon.nowaitNextDrawFrame();
                 this.fcon.nowaitNextLogicFrame();
@@ -101,6 +106,7 @@ namespace RetroAction.Windows
 
         private void pictureBox_setting_MouseClick(object _sender, MouseEventArgs _e)
         {
+            this.config.FormClosed -= Config_FormClosed;
             this.config.FormClosed += Config_FormClosed;
             this.config.ShowDialog();
         }

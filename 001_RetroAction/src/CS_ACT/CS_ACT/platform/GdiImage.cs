@@ -95,16 +95,18 @@ namespace net.norletix.cross.platform.windows
         public override void DrawString(string st, CrossFont font, uint color, int posx, int posy, int horizontal = 1, int vertical = 1)
         {
             using (SolidBrush brush = new SolidBrush(convertColor(color)))
+            using (StringFormat format = getFormat(horizontal, vertical))
             {
-                g.DrawString(st, (font as GdiFont).font, brush, new PointF(posx + tx, posy + ty), getFormat(horizontal, vertical));
+                g.DrawString(st, (font as GdiFont).font, brush, new PointF(posx + tx, posy + ty), format);
             }
         }
 
         public override void DrawString(string st, CrossFont font, uint color, int posx, int posy, int w, int h, int horizontal = 0, int vertical = 0)
         {
             using (SolidBrush brush = new SolidBrush(convertColor(color)))
+            using (StringFormat format = getFormat(horizontal, vertical))
             {
-                g.DrawString(st, (font as GdiFont).font, brush, new RectangleF(posx + tx, posy + ty, w, h), getFormat(horizontal, vertical));
+                g.DrawString(st, (font as GdiFont).font, brush, new RectangleF(posx + tx, posy + ty, w, h), format);
             }
         }
     }
