@@ -3,7 +3,6 @@ namespace RetroAction.Core.Layers {
     using System.Collections.Generic;
     using CocosSharp;
     using core;
-    using map;
     using net.norletix.cross;
     using net.norletix.cross.platform.mobile;
     using sprite;

@@ -1,5 +1,4 @@
 using net.norletix.cross;
-using RetroAction.Core.control;
 
 namespace RetroAction.Core.sprite
 {

@@ -1,5 +1,4 @@
 using net.norletix.cross;
-using RetroAction.Core.control;
 using RetroAction.Core.core;
 
 namespace RetroAction.Core.sprite

@@ -1,6 +1,5 @@
 using System;
 using net.norletix.cross;
-using RetroAction.Core.control;
 using RetroAction.util;
 
 

@@ -1,7 +1,6 @@
 using net.norletix.cross;
 using RetroAction.util;
 using System;
-using RetroAction.Core.control;
 
 namespace RetroAction.Core.sprite
 {

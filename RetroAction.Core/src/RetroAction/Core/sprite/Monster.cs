@@ -1,6 +1,5 @@
 using net.norletix.cross;
 using RetroAction.util;
-using RetroAction.Core.control;
 using RetroAction.Core.core;
 using System;
 using System.Linq;

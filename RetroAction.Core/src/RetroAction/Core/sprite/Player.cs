@@ -1,6 +1,5 @@
 using System;
 using RetroAction.Core.core;
-using RetroAction.Core.map;
 using RetroAction.Core.sprite;
 using RetroAction.Core.util;
 using RetroAction.util;

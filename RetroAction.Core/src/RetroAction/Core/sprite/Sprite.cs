@@ -4,7 +4,6 @@ using RetroAction.util;
 namespace RetroAction.Core.sprite
 {
     using RetroAction.Core.util;
-    using map;
     using net.norletix.cross;
     using Rectangle = RetroAction.Core.util.Rectangle;
     using util;

@@ -1,7 +1,6 @@
 using RetroAction.Core.core;
 namespace RetroAction.Core.sprite
 {
-    using RetroAction.Core.map;
     using net.norletix.cross;
     using util;
     class Sword : Sprite {
