@@ -529,19 +529,19 @@ namespace RetroAction.Core
                             else if (gameEvent.event_type == GameEvent.EVENT_TYPE.shop)
                             {
                                 // ショップイベント発生
-                                Equipment placeholder1 = equips.getItem(gameEvent.event_param2);
-                                Equipment placeholder2 = equips.getItem(gameEvent.event_param3);
-                                if (!placeholder1.stronger(player.equips[placeholder1.id / 10]))
+                                Equipment item1 = equips.getItem(gameEvent.event_param2);
+                                Equipment item2 = equips.getItem(gameEvent.event_param3);
+                                if (!item1.stronger(player.equips[item1.id / 10]))
                                 {
                                     // 現在より性能が低い場合は表示を品切れにする
-                                    placeholder1 = equips.getItem(0);
+                                    item1 = equips.getItem(0);
                                 }
-                                if (!placeholder2.stronger(player.equips[placeholder2.id / 10]))
+                                if (!item2.stronger(player.equips[item2.id / 10]))
                                 {
                                     // 現在より性能が低い場合は表示を品切れにする
-                                    placeholder2 = equips.getItem(0);
+                                    item2 = equips.getItem(0);
                                 }
-                                currentNPC = new NPC(this, gameEvent.event_param1, gameEvent.event_message, placeholder1, placeholder2);
+                                currentNPC = new NPC(this, gameEvent.event_param1, gameEvent.event_message, item1, item2);
                                 currentScene = SCENE.npc;
                             }
                             else if (gameEvent.event_type == GameEvent.EVENT_TYPE.hospital)
@@ -865,9 +865,9 @@ namespace RetroAction.Core
                 }
             }
 
-            foreach (Float float0 in list_float.ToArray())
+            foreach (Float @float in list_float.ToArray())
             {
-                float0.move();
+                @float.move();
             }
         }
 
