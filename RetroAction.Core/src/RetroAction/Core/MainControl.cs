@@ -335,7 +335,7 @@ namespace RetroAction.Core
                 GameEventManager.warp(events.getGameEvent(this, currentStage, 0, 0, 0));
                 if (continue_posx != 0 || continue_posy != 0)
                 {
-                    GameEventManager.warp((Sprite)player, currentStage, continue_posx, continue_posy);
+                    GameEventManager.warp(player, currentStage, continue_posx, continue_posy);
                 }
                 fixedScreenMode = false;
                 setOverlayMessage("STAGE " + (currentStage + 1));

@@ -237,7 +237,6 @@ namespace RetroAction.Core.core
 					return true;
 			  }
 			  int num = map.data[y, x];
-			  int num2 = map.obj[y, x];
 			  if (num == 2 || num == 1 || num == 12 || num == 13 || num == 14 || num == 18)
 			  {
 					return true;
@@ -274,7 +273,6 @@ namespace RetroAction.Core.core
 			  MainControl mc = MainControl.getControl();
 			  int x = (int)mc.player.posx / 16;
 			  int y = (int)mc.player.posy / 16;
-			  int tip = map.data[y, x];
 			  int obj = map.obj[y, x];
 			  if (obj == 5 || obj == 6 || obj == 7 || obj == 8 || obj == 62)
 			  {

@@ -60,8 +60,7 @@ namespace RetroAction.Core.sprite
             Bullet bullet2 = new Bullet2(9, 2);
             bullet2.setPosition(posx, posy);
             bullet2.isFrontward = isFrontward;
-            Monster monster = bullet2;
-            control.list_monster.Add(monster);
+            control.list_monster.Add(bullet2);
         }
 
         public override void draw(CrossImage g, int startx, int starty, long fcount)

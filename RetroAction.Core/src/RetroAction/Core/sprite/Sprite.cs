@@ -178,7 +178,6 @@ namespace RetroAction.Core.sprite
         }
 
         public bool wallCollisionCheck(float dx, float dy) {
-            var r = getRect();
             int left = (int) ((this.posx - (this.hit_width / 2) + dx) / 16);
             int right = (int) ((this.posx - (this.hit_width / 2) + this.hit_width - 1 + dx) / 16);
             int top = (int) ((this.posy - (this.hit_height / 2) + dy) / 16);
