@@ -38,7 +38,7 @@ namespace RetroAction.Windows
         private void sizeChanged(ConfigSave data)
         {
             scale = (data.scale + 1) % 6;
-            this.ClientSize = new System.Drawing.Size(320 * scale, 180 * scale);
+            this.ClientSize = new System.Drawing.Size(RetroAction.Core.MainControl.SCREEN_WIDTH * scale, RetroAction.Core.MainControl.SCREEN_HEIGHT * scale);
             this.pictureBox_screen.Size = this.ClientSize;
             this.pictureBox_screen.Left = 0;
             this.pictureBox_screen.Top = 0;

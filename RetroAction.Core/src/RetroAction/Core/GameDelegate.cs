@@ -15,7 +15,7 @@ namespace RetroAction.Core
             var gameView = sender as CCGameView;
             if(gameView != null)
             {
-                gameView.DesignResolution = new CCSizeI(320, 180);
+                gameView.DesignResolution = new CCSizeI(MainControl.SCREEN_WIDTH, MainControl.SCREEN_HEIGHT);
                 gameView.ResolutionPolicy = CCViewResolutionPolicy.FixedHeight;
                 gameView.ContentManager.SearchPaths = new List<string> { "Images", "Sounds","Fonts" };
 

@@ -49,7 +49,7 @@ namespace RetroAction.Core
         private SaveData savedata;
 
         // 320 x 180 画面用
-        private CrossImage img = CrossResourceLoader.createImage(320, 180);
+        private CrossImage img = CrossResourceLoader.createImage(SCREEN_WIDTH, SCREEN_HEIGHT);
 
         private CrossFont font20 = CrossResourceLoader.getFont(20, "Arial");
         private CrossFont font14 = CrossResourceLoader.getFont(14, "Arial");
@@ -754,7 +754,7 @@ namespace RetroAction.Core
                 {   // ゲームオーバー映像表示
                     drawGameOver(g);
                 }
-                g.TranslateTransform(-80, 0);
+                g.TranslateTransform(-MainControl.MENUAREA_WIDTH, 0);
                 menu.draw(g, frameControler.getFrameCount(), frameControler.getDrawFPS(), playTime);
             }
             else if (currentScene == SCENE.pause)
@@ -762,14 +762,14 @@ namespace RetroAction.Core
                 g.TranslateTransform(MainControl.MENUAREA_WIDTH, 0);
                 drawGameArea(g, frameControler.getFrameCount());
                 drawPause(g);
-                g.TranslateTransform(-80, 0);
+                g.TranslateTransform(-MainControl.MENUAREA_WIDTH, 0);
                 menu.draw(g, frameControler.getFrameCount(), frameControler.getDrawFPS(), playTime);
             }
             else if (currentScene == SCENE.dungeon)
             {
                 g.TranslateTransform(MainControl.MENUAREA_WIDTH, 0);
                 drawGameArea(g, frameControler.getFrameCount());
-                g.TranslateTransform(-80, 0);
+                g.TranslateTransform(-MainControl.MENUAREA_WIDTH, 0);
                 menu.draw(g, frameControler.getFrameCount(), frameControler.getDrawFPS(), playTime);
             }
             else if (currentScene == SCENE.npc)
@@ -778,7 +778,7 @@ namespace RetroAction.Core
                 drawGameArea(g, frameControler.getFrameCount());
                 currentNPC.draw(g, frameControler.getFrameCount());
 
-                g.TranslateTransform(-80, 0);
+                g.TranslateTransform(-MainControl.MENUAREA_WIDTH, 0);
                 menu.draw(g, frameControler.getFrameCount(), frameControler.getDrawFPS(), playTime);
 
             }

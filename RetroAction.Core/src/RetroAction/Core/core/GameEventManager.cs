@@ -48,7 +48,7 @@ namespace RetroAction.Core.core
 		 public static void warp(Sprite sp, int map, int posx, int posy, string sound = null)
 		 {
 			  MainControl.getControl().setStage(map, false);
-			  sp.setPosition(posx * 16 + 8, posy * 16 + 16 - (sp.hit_height / 2));
+			  sp.setPosition(posx * MainControl.TIP + 8, posy * MainControl.TIP + MainControl.TIP - (sp.hit_height / 2));
 			  sp.inertial_count = 0;
 			  if (sound != null && sound.Equals("null") == false)
 			  {

@@ -83,7 +83,7 @@ namespace RetroAction.Core.core
 			  list_float.Clear();
 			  list_item.Clear();
 
-			  int cs = 16;
+			  int cs = MainControl.TIP;
 			  int[] fdx = new int[]{0, 1, 1, 1, 0, -1, -1, -1};
 			  int[] fdy = new int[]{1, 0, 1, -1, -1, 0, -1, 1};
 
@@ -271,8 +271,8 @@ namespace RetroAction.Core.core
 		 {
 			  Map map = this.getCurrentMap();
 			  MainControl mc = MainControl.getControl();
-			  int x = (int)mc.player.posx / 16;
-			  int y = (int)mc.player.posy / 16;
+			  int x = (int)mc.player.posx / MainControl.TIP;
+			  int y = (int)mc.player.posy / MainControl.TIP;
 			  int obj = map.obj[y, x];
 			  if (obj == 5 || obj == 6 || obj == 7 || obj == 8 || obj == 62)
 			  {
@@ -288,14 +288,14 @@ namespace RetroAction.Core.core
 					map = this.getCurrentMap();
 			  }
 
-			  int chip = 16;
+			  int chip = MainControl.TIP;
 			  int sx = startx / chip;
 			  int sy = starty / chip;
 			  int ex = startx % chip;
 			  int ey = starty % chip;
 
-			  int max_y = 180 / chip + 2;
-			  int max_x = (fullscreen ? 320 : 240) / chip + 1;
+			  int max_y = MainControl.SCREEN_HEIGHT / chip + 2;
+			  int max_x = (fullscreen ? MainControl.SCREEN_WIDTH : MainControl.GAMEAREA_WIDTH) / chip + 1;
 			  if (map.width == 15)
 			  {
 					max_x -= 1;

@@ -65,7 +65,7 @@ namespace RetroAction.Core.core
 			  int y = 19;
 			  int ts = 4;
 
-			  drawWindow(g, x, y, 240 - x * 2, 72);
+			  drawWindow(g, x, y, MainControl.GAMEAREA_WIDTH - x * 2, 72);
 			  g.DrawImage(face[faceNumber], x + ts - 8, y + ts - 8);
 
 			  string m = message[currentPage].Replace(':', '\n');

@@ -18,7 +18,7 @@ namespace RetroAction.Core.sprite
         private Coin coin;
 
         public LeftMenu()
-            : base(80, 180)
+            : base(MainControl.MENUAREA_WIDTH, MainControl.MENUAREA_HEIGHT)
         {
             coin = new Coin(6, 8);
             img_hart = CrossResourceLoader.loadImage("etc/hart.png");
@@ -34,7 +34,7 @@ namespace RetroAction.Core.sprite
         public void draw(CrossImage g, long fcount, int fps, long playTime)
         {
             Player player = control.player;
-            g.FillRectangle(0xFF000000, 0, 0, 80, 180);
+            g.FillRectangle(0xFF000000, 0, 0, MainControl.MENUAREA_WIDTH, MainControl.MENUAREA_HEIGHT);
 
             int gauge = player.hp;
             int gauge_end = player.maxhp;

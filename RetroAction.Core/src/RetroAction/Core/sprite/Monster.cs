@@ -38,7 +38,7 @@ namespace RetroAction.Core.sprite
         {
             setposx = x;
             setposy = y;
-            setPosition(x*16+8, y*16+16-hit_height/2);
+            setPosition(x*MainControl.TIP+8, y*MainControl.TIP+MainControl.TIP-hit_height/2);
         }
         
         public bool onScreenInitPos()

@@ -104,7 +104,7 @@ namespace RetroAction.Core.sprite
         public bool freeFall(bool buttonCross=false) {
             if (jumpcount > 0) {
                 lastOnFloat = null;
-                int span = 16;
+                int span = MainControl.TIP;
                 if (initialVelocity > 0 && jumpcount < 10 && buttonCross) reduceSpeed = jumpcount;
                 float iy = -initialVelocity + (jumpcount - reduceSpeed) * GRAVITY;
                 int max = (iy > 0 && control.maps.isWater((int) posx / span, (int) posy/span))? MAX_FALL_SPEED/3 : MAX_FALL_SPEED;
@@ -178,10 +178,10 @@ namespace RetroAction.Core.sprite
         }
 
         public bool wallCollisionCheck(float dx, float dy) {
-            int left = (int) ((this.posx - (this.hit_width / 2) + dx) / 16);
-            int right = (int) ((this.posx - (this.hit_width / 2) + this.hit_width - 1 + dx) / 16);
-            int top = (int) ((this.posy - (this.hit_height / 2) + dy) / 16);
-            int bottom = (int) ((this.posy - (this.hit_height / 2) + this.hit_height - 1 + dy) / 16);
+            int left = (int) ((this.posx - (this.hit_width / 2) + dx) / MainControl.TIP);
+            int right = (int) ((this.posx - (this.hit_width / 2) + this.hit_width - 1 + dx) / MainControl.TIP);
+            int top = (int) ((this.posy - (this.hit_height / 2) + dy) / MainControl.TIP);
+            int bottom = (int) ((this.posy - (this.hit_height / 2) + this.hit_height - 1 + dy) / MainControl.TIP);
             for (int y = top; y <= bottom; y++) {
                 for (int x = left; x <= right; x++) {
                     if (control.maps.isWall(x, y)) {
@@ -205,10 +205,10 @@ namespace RetroAction.Core.sprite
         }
 
         public bool lineCrossCheck(float dx, float dy) {
-            int left = (int) ((this.posx - (this.hit_width / 2) + dx) / 16);
-            int right = (int) ((this.posx - (this.hit_width / 2) + this.hit_width - 1 + dx) / 16);
-            int oldBottom = (int) ((this.posy - (this.hit_height / 2) + this.hit_height - 1) / 16);
-            int bottom = (int) ((this.posy - (this.hit_height / 2) + this.hit_height - 1 + dy) / 16);
+            int left = (int) ((this.posx - (this.hit_width / 2) + dx) / MainControl.TIP);
+            int right = (int) ((this.posx - (this.hit_width / 2) + this.hit_width - 1 + dx) / MainControl.TIP);
+            int oldBottom = (int) ((this.posy - (this.hit_height / 2) + this.hit_height - 1) / MainControl.TIP);
+            int bottom = (int) ((this.posy - (this.hit_height / 2) + this.hit_height - 1 + dy) / MainControl.TIP);
             
             if (bottom > oldBottom) {
                     if (control.maps.isTransWall(left, bottom) || control.maps.isTransWall(right, bottom)) {
